@@ -13,6 +13,7 @@ public class DailyRewardManager : MonoBehaviour
 {
 	[Header("Settings")]	
     public bool StartManually;
+    public string TimeUrl = "http://worldclockapi.com/api/json/est/now";
 
     [Header("Maximum Rewarded Days")]
     public int MaxDay;
@@ -103,7 +104,7 @@ public class DailyRewardManager : MonoBehaviour
 
     private IEnumerator LoadCurrentTime()
     {
-        var www = UnityWebRequest.Get("http://worldclockapi.com/api/json/est/now");
+        var www = UnityWebRequest.Get(TimeUrl);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)
