@@ -102,6 +102,7 @@ public class GameManager : MonoBehaviour
 
     private void HandlePlayerCollected(bool onCollect)
     {
+        if (SettingUI.isHapticOn)
         iOSHapticFeedback.Instance.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactHeavy);
         save.SetCollectables(CurrentPlayer.Collector.collected);
     }
@@ -171,6 +172,7 @@ public class GameManager : MonoBehaviour
                 break;
             case GameState.Fail:
                 
+                if (SettingUI.isHapticOn)
                 iOSHapticFeedback.Instance.Trigger(iOSHapticFeedback.iOSFeedbackType.Failure);
                 
                 UI.InGameHUD.GetComponent<Transform>().SetAsLastSibling();
@@ -184,6 +186,7 @@ public class GameManager : MonoBehaviour
                 break;
             case GameState.Win:
                 
+                if (SettingUI.isHapticOn)
                 iOSHapticFeedback.Instance.Trigger(iOSHapticFeedback.iOSFeedbackType.Success);
                 
                 // Request Review after 5th, 15 and 25th level win //
@@ -285,6 +288,7 @@ public class GameManager : MonoBehaviour
         Instantiate(ImpactFXPrefab, point, Quaternion.identity);
 
         var feedbackType = GetVibration(landArea.areaType);
+        if (SettingUI.isHapticOn)
         iOSHapticFeedback.Instance.Trigger(feedbackType);
     }
 
