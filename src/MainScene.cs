@@ -65,7 +65,7 @@ public static class MainScene
         SpeedFX speedFX = Node("SpeedFX", body.transform).AddComponent<SpeedFX>();
         speedFX.gameObject.AddComponent<ParticleSystem>();
         speedFX.VelocityTarget = body.GetComponent<Rigidbody>();
-        speedFX.SpeedThreshold = 9;
+        speedFX.SpeedThreshold = 8;
         speedFX.RateFactor = 10;
 
         GameCamera gameCamera = mainCam.gameObject.AddComponent<GameCamera>();
@@ -269,7 +269,7 @@ public static class MainScene
         Platform platform = Node("Platform", prefabs).AddComponent<Platform>();
         BoxCollider box = platform.gameObject.AddComponent<BoxCollider>();
         box.center = new Vector3(0, -0.25f, 0);
-        box.size = new Vector3(3, 0.5f, 3);
+        box.size = new Vector3(6, 0.5f, 6);
         float[] radii = { 0, 1, 0.6f, 0.25f };
         Color[] gizmos = { Color.white, Color.green, Color.yellow, Color.red };
         for (int i = 0; i < radii.Length; i++)
