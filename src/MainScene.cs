@@ -249,8 +249,10 @@ public static class MainScene
         tryNewSkin.UIToShow = Picture("EndOffer", w).gameObject;
         Transform e = tryNewSkin.UIToShow.transform;
         tryNewSkin.EndLevelpopUp = Picture("EndOfferPopUp", e);
-        tryNewSkin.BuyButton = Press("Buy", e, tryNewSkin.TryToBuy);
-        Label("Text", tryNewSkin.BuyButton.transform, "buy");
+        Text buy = Label("Buy", e, "buy");
+        tryNewSkin.BuyButton = buy.gameObject.AddComponent<Button>();
+        tryNewSkin.BuyButton.targetGraphic = buy;
+        tryNewSkin.BuyButton.onClick.AddListener(tryNewSkin.TryToBuy);
         Press("Rent", e, tryNewSkin.TryToRent);
         Press("Close", e, tryNewSkin.OnClosePressed, () => tryNewSkin.UIToShow.SetActive(false));
         tryNewSkin.UIToShow.SetActive(false);

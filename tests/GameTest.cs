@@ -20,6 +20,22 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        ResetStatics();
+        Host.Reset(prefs);
+        Application.platform = RuntimePlatform.Android;
+        Application.isEditor = false;
+        IronSource.SetPlacementReward("Revive", "Revive", 1);
+        IronSource.SetPlacementReward("Rent_skin", "Skin_time", 1);
+        IronSource.SetPlacementReward("Restart_bonuslevel", "Bonus_level", 1);
+        IronSource.SetPlacementReward("Donation_video", "Gems", 50);
+        Host.RegisterScene(MainScene.NAME, () => MainScene.Build(Clock.Url));
+    }
+
+    /// <summary>
+    /// The game's static fields as at the program's start.
+    /// </summary>
+    protected static void ResetStatics()
+    {
         foreach (Type type in typeof(GameManager).Assembly.GetTypes())
         {
             if (type.IsGenericTypeDefinition)
@@ -35,14 +51,6 @@ public abstract class GameTest : IDisposable
             }
             type.TypeInitializer?.Invoke(null, null);
         }
-        Host.Reset(prefs);
-        Application.platform = RuntimePlatform.Android;
-        Application.isEditor = false;
-        IronSource.SetPlacementReward("Revive", "Revive", 1);
-        IronSource.SetPlacementReward("Rent_skin", "Skin_time", 1);
-        IronSource.SetPlacementReward("Restart_bonuslevel", "Bonus_level", 1);
-        IronSource.SetPlacementReward("Donation_video", "Gems", 50);
-        Host.RegisterScene(MainScene.NAME, () => MainScene.Build(Clock.Url));
     }
 
     public void Dispose()
