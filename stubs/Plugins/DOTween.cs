@@ -64,7 +64,6 @@ namespace DG.Tweening
         public static bool useSmoothDeltaTime;
         static readonly List<Tween> tweens = new List<Tween>();
 
-        public static int TotalPlayingTweens() => tweens.FindAll(t => t.active).Count;
 
         // Called by the host once per frame with scaled game time. Tweens made during this call start next frame.
         internal static void HostUpdate(float deltaTime)

@@ -52,10 +52,8 @@ namespace Facebook.Unity
 {
     public static class FB
     {
-        public static bool IsInitialized { get; private set; }
         public static void Init(System.Action onInitComplete = null, System.Action<bool> onHideUnity = null, string authResponse = null)
         {
-            IsInitialized = true;
             onInitComplete?.Invoke();
         }
     }

@@ -57,7 +57,6 @@ namespace UnityEngine
                 while (accumulator >= Time.fixedDeltaTime * 0.9999f)
                 {
                     accumulator -= Time.fixedDeltaTime;
-                    Time.fixedTime += Time.fixedDeltaTime;
                     Time.inFixed = true;
                     try { Engine.RunStarts(); Engine.Broadcast("FixedUpdate"); Physics.Step(Time.fixedDeltaTime); }
                     finally { Time.inFixed = false; }
@@ -94,11 +93,6 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone { get; internal set; }
@@ -110,7 +104,6 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int frame;
-        internal float until;
         internal bool done;
     }
 
@@ -146,7 +139,6 @@ namespace UnityEngine
                     if (top.Current is IEnumerator e) { co.stack.Push(e); continue; }
                     co.wait = top.Current;
                     co.frame = Time.frameCount;
-                    if (co.wait is WaitForSeconds w) co.until = Time.time + w.seconds;
                     return;
                 }
                 co.done = true;
@@ -158,7 +150,6 @@ namespace UnityEngine
         static bool Ready(Coroutine co) => Time.frameCount > co.frame && co.wait switch
         {
             null => true,
-            WaitForSeconds _ => Time.time >= co.until,
             Coroutine c => c.done,
             AsyncOperation a => a.isDone,
             _ => true,
@@ -181,18 +172,15 @@ namespace UnityEngine
         internal static bool inFixed;
         static float dt;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float fixedTime { get; internal set; }
-        public static float unscaledDeltaTime => dt;
         public static float deltaTime => inFixed ? fixedDeltaTime : dt * timeScale;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
-        internal static void BeginFrame(float frame) { frameCount++; dt = frame; unscaledTime += frame; time += frame * timeScale; }
+        internal static void BeginFrame(float frame) { frameCount++; dt = frame; time += frame * timeScale; }
         internal static void HostReset()
         {
-            inFixed = false; dt = time = unscaledTime = fixedTime = 0f;
+            inFixed = false; dt = time = 0f;
             timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0;
         }
     }
@@ -239,7 +227,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
     }
 }
 

@@ -29,7 +29,6 @@ namespace UnityEngine
 
         // Done at the end of the frame (or t seconds later).
         public static void Destroy(Object obj, float t = 0f) { if (obj is not null) Engine.doomed.Add((obj, Time.time + t)); }
-        public static void DestroyImmediate(Object obj) => Engine.Kill(obj);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -70,7 +69,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
         public void SetActive(bool value)
         {
             if (active == value) return;
@@ -138,7 +136,6 @@ namespace UnityEngine
         internal override bool Alive => !destroyed && go is not null && !go.destroyed;
         public override string name { get => go?.name; set { if (go is not null) go.name = value; } }
         public string tag { get => go?.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go?.tag == t;
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type t) => go.GetComponent(t);
@@ -164,7 +161,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started, on;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
-        public void StopAllCoroutines() => Coroutines.StopAll(this);
     }
 
     // The registry of live objects and the messages sent to behaviours by name.
