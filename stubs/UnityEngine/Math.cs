@@ -160,7 +160,6 @@ namespace UnityEngine
         public static Color clear => new Color(0, 0, 0, 0);
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
-        public static Color blue => new Color(0, 0, 1, 1);
         public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
@@ -192,7 +191,6 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public const float Epsilon = float.Epsilon;
-        public const float Infinity = float.PositiveInfinity;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
@@ -210,22 +208,16 @@ namespace UnityEngine
         public static float Cos(float f) => System.MathF.Cos(f);
         public static float Tan(float f) => System.MathF.Tan(f);
         public static float Asin(float f) => System.MathF.Asin(f);
-        public static float Acos(float f) => System.MathF.Acos(f);
         public static float Atan2(float y, float x) => System.MathF.Atan2(y, x);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Floor(float f) => System.MathF.Floor(f);
         public static float Round(float f) => System.MathF.Round(f);
-        public static int RoundToInt(float f) => (int)System.MathF.Round(f);
-        public static int FloorToInt(float f) => (int)System.MathF.Floor(f);
-        public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8);
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
-        public static float PingPong(float t, float length) => length - Abs(Repeat(t, length * 2) - length);
     }
 
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) => rng = new System.Random(seed);
         // 0..1 with both ends included.
         public static float value => rng.Next(0, 0x1000001) / (float)0x1000000;
         public static float Range(float min, float max) => min + (max - min) * value;
