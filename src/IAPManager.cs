@@ -3,12 +3,10 @@ using UnityEngine.Events;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// Takes the result of the real-money purchases. Skin 9 ("jumper.skin.10k") is the only product.
+/// Takes the result of the real-money purchases. Skin 9 is the only product PopUpShop sells, so a completed purchase owns it.
 /// </summary>
 public class IAPManager : MonoBehaviour
 {
-    public const string SKIN_10K = "jumper.skin.10k";
-
     public static IAPManager instance;
     public static bool isADDisabled;
 
@@ -29,11 +27,8 @@ public class IAPManager : MonoBehaviour
 
     public void OnPurchaseComplete(Product product)
     {
-        if (product.definition.id == SKIN_10K)
-        {
-            ShopManager.instance.SetSkinBuy(9);
-            onSkinbuy.Invoke();
-        }
+        ShopManager.instance.SetSkinBuy(9);
+        onSkinbuy.Invoke();
     }
 
     public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)

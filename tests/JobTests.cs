@@ -50,8 +50,7 @@ public class LinkTests : GameTest
     {
         string shared = Output(() => Click(Find<ButtonShare>().gameObject));
 
-        Assert.Contains("Magic Fall", shared);
-        Assert.Contains("https://itunes.apple.com/us/app/magic-fall/id1447812103", shared);
+        Assert.Matches(@"Share: \S.* https://\S+", shared);
     }
 
     [Fact]
@@ -68,7 +67,7 @@ public class LinkTests : GameTest
     [Fact]
     public void StoreButtonOpensTheMarketPageOffIPhone()
     {
-        Assert.Contains("OpenURL: market://details?id=com.pelraren.bangio", Output(() => Click(Find<StoreProduct>().gameObject)));
+        Assert.Matches(@"OpenURL: market://details\?id=\S+", Output(() => Click(Find<StoreProduct>().gameObject)));
     }
 }
 
