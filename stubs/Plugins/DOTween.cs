@@ -26,7 +26,6 @@ namespace DG.Tweening
         internal Action begin;           // reads the start value
         internal Action<float> apply;    // applies eased progress; 1 means the exact end value
 
-        public bool IsActive() => active;
         public void Kill(bool complete = false)
         {
             if (!active) return;
@@ -191,6 +190,5 @@ namespace DG.Tweening
 
         // Stops the target's tweens; complete jumps them to their end (and fires onComplete) first.
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
     }
 }

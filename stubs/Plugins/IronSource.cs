@@ -65,7 +65,7 @@ public class IronSource
 
 public static class IronSourceAdUnits
 {
-    public const string REWARDED_VIDEO = "rewardedvideo", INTERSTITIAL = "interstitial", OFFERWALL = "offerwall", BANNER = "banner";
+    public const string REWARDED_VIDEO = "rewardedvideo", INTERSTITIAL = "interstitial";
 }
 
 public static class IronSourceEvents
@@ -92,8 +92,6 @@ public class IronSourceError
 {
     readonly int code; readonly string description;
     public IronSourceError(int code, string description) { this.code = code; this.description = description; }
-    public int getCode() => code;
-    public string getDescription() => description;
     public override string ToString() => code + " : " + description;
 }
 
@@ -102,7 +100,6 @@ public class IronSourcePlacement
     readonly string placementName, rewardName; readonly int rewardAmount;
     public IronSourcePlacement(string placementName, string rewardName, int rewardAmount)
     { this.placementName = placementName; this.rewardName = rewardName; this.rewardAmount = rewardAmount; }
-    public string getPlacementName() => placementName;
     public string getRewardName() => rewardName;
     public int getRewardAmount() => rewardAmount;
     public override string ToString() => placementName + " : " + rewardName + " : " + rewardAmount;

@@ -9,24 +9,18 @@ namespace SimpleJSON
         public static JSONNode Parse(string aJSON) => new JSONNode(JsonNode.Parse(aJSON));
     }
 
-    // A missing key or index gives a node whose value is null.
+    // A missing key gives a node whose value is null.
     public class JSONNode
     {
         readonly JsonNode node;
         internal JSONNode(JsonNode node) { this.node = node; }
 
         public JSONNode this[string key] => new JSONNode(node is JsonObject o && o.TryGetPropertyValue(key, out var v) ? v : null);
-        public JSONNode this[int index] => new JSONNode(node is JsonArray a && index >= 0 && index < a.Count ? a[index] : null);
-        public int Count => node is JsonObject o ? o.Count : node is JsonArray a ? a.Count : 0;
 
         // Strings as their text, numbers and booleans as written, objects and arrays as JSON.
         public string Value => node == null ? null
             : node is JsonValue v && v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>()
             : node.ToJsonString();
-        public int AsInt => int.TryParse(Value, out int i) ? i : (int)AsDouble;
-        public float AsFloat => (float)AsDouble;
-        public double AsDouble => double.TryParse(Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double d) ? d : 0;
-        public bool AsBool => bool.TryParse(Value, out bool b) ? b : AsInt != 0;
 
         public static implicit operator string(JSONNode n) => n?.Value;
         public override string ToString() => node?.ToJsonString() ?? "null";

@@ -9,7 +9,7 @@ namespace UnityEngine
     // The host's handle on the engine: a fresh launch, scenes, frames and the mouse.
     public static partial class Host
     {
-        public static float FrameTime { get; set; } = 1f / 60f;
+        const float FrameTime = 1f / 60f;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static string pendingScene;
         static bool inFrame;
@@ -24,7 +24,7 @@ namespace UnityEngine
             Engine.objects.Clear(); Engine.comps.Clear(); Engine.doomed.Clear();
             scenes.Clear();
             pendingScene = null; SceneManager.active = "";
-            inFrame = false; accumulator = 0f; FrameTime = 1f / 60f;
+            inFrame = false; accumulator = 0f;
             Coroutines.Clear();
             Physics.HostReset();
             Input.HostReset();
@@ -192,7 +192,6 @@ namespace UnityEngine
         static Vector2 pos;
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
-        public static bool GetMouseButton(int button) => button == 0 && was;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
 
         internal static void Feed(bool h, Vector2 p) { held = h; pos = p; }

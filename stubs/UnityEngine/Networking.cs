@@ -13,7 +13,7 @@ namespace UnityEngine.Networking
         public override bool isDone { get => webRequest.isDone; internal set { } }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         Task task;
@@ -21,8 +21,6 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
-        public long responseCode { get; private set; }
-        public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public bool isDone => done;
@@ -42,18 +40,11 @@ namespace UnityEngine.Networking
             try
             {
                 using var resp = await client.GetAsync(url);
-                responseCode = (long)resp.StatusCode;
                 downloadHandler.text = await resp.Content.ReadAsStringAsync();
-                if (!resp.IsSuccessStatusCode) { isHttpError = true; error = "HTTP/1.1 " + responseCode + " " + resp.ReasonPhrase; }
+                isHttpError = !resp.IsSuccessStatusCode;
             }
-            catch (Exception e)
-            {
-                isNetworkError = true;
-                error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
-            }
+            catch (Exception) { isNetworkError = true; }
             finally { done = true; }
         }
-
-        public void Dispose() { }
     }
 }

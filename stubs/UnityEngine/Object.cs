@@ -35,10 +35,8 @@ namespace UnityEngine
             Engine.comps.OfType<T>().Where(c => c.Alive && ((Component)(object)c).gameObject.activeInHierarchy).ToArray();
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, default);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays = false) => Cloner.Clone(original, parent, worldPositionStays, null, default);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null) => Cloner.Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         internal Object Copy() { var o = (Object)MemberwiseClone(); o.id = ++lastId; o.destroyed = false; return o; }
@@ -51,7 +49,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public string tag { get; set; } = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)), true)
         {
             foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
@@ -135,10 +132,8 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         internal override bool Alive => !destroyed && go is not null && !go.destroyed;
         public override string name { get => go?.name; set { if (go is not null) go.name = value; } }
-        public string tag { get => go?.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -372,7 +367,7 @@ namespace UnityEngine
     // Inspector and serialization attributes: markers, except RequireComponent and SerializeField which are read.
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public class SpaceAttribute : Attribute { }
     public class HideInInspector : Attribute { }
     public class SerializeField : Attribute { }
     public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
@@ -381,7 +376,6 @@ namespace UnityEngine
     {
         internal readonly Type[] types;
         public RequireComponent(Type type) { types = new[] { type }; }
-        public RequireComponent(Type type, Type type2) { types = new[] { type, type2 }; }
     }
 }
 

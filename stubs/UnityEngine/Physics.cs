@@ -5,29 +5,18 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Impulse = 1, VelocityChange = 2 }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public bool useGravity = true;
-        public bool isKinematic;
-        public float mass = 1f;
         [NonSerialized] internal Vector3? target;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public void MovePosition(Vector3 p) => target = p;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            velocity += mode switch
-            {
-                ForceMode.Force => force * (Time.fixedDeltaTime / mass),
-                ForceMode.Acceleration => force * Time.fixedDeltaTime,
-                ForceMode.Impulse => force * (1f / mass),
-                _ => force,
-            };
-        }
+        // Every body has a mass of 1, so an impulse and a velocity change are the same.
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += force;
     }
 
     public abstract class Collider : Component
@@ -90,10 +79,10 @@ namespace UnityEngine
             var bodies = Engine.comps.OfType<Rigidbody>().Where(b => b.Alive && b.gameObject.activeInHierarchy).ToArray();
             foreach (var b in bodies)
             {
-                if (!b.isKinematic && b.useGravity) b.velocity += gravity * dt;
+                if (b.useGravity) b.velocity += gravity * dt;
                 var p = b.target ?? b.transform.position;
                 b.target = null;
-                b.transform.position = b.isKinematic ? p : p + b.velocity * dt;
+                b.transform.position = p + b.velocity * dt;
             }
 
             var all = Engine.comps.OfType<Collider>().Where(Live).ToArray();

@@ -36,6 +36,5 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value ?? "";
-        public static void DeleteAll() => values.Clear();
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
         public bool enabled = true;
         Material shared;
         [System.NonSerialized] bool own;
-        public Material sharedMaterial { get => shared; set { shared = value; own = false; } }
         // The first read gives this renderer its own copy; later reads return that copy.
         public Material material
         {
@@ -30,7 +29,7 @@ namespace UnityEngine
         }
     }
     public class MeshRenderer : Renderer { }
-    public class TrailRenderer : Renderer { public float startWidth = 1f, endWidth; }
+    public class TrailRenderer : Renderer { public float startWidth = 1f; }
 
     public class Material : Object
     {
@@ -56,13 +55,12 @@ namespace UnityEngine
         {
             public float constant;
             public MinMaxCurve(float constant) { this.constant = constant; }
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
     }
 
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture { public Texture2D() { } public Texture2D(int width, int height) { this.width = width; this.height = height; } }
-    public class RenderTexture : Texture { public RenderTexture() { } public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
+    public class RenderTexture : Texture { }
     public class Sprite : Object { }
 
     public static class Gizmos

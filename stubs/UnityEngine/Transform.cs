@@ -1,13 +1,12 @@
 // Stand-in for UnityEngine's Transform and RectTransform: a plain parent/child tree with local position, rotation and scale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentT;
         [NonSerialized] internal List<Transform> kids = new List<Transform>();
@@ -25,10 +24,8 @@ namespace UnityEngine
         internal void Detach() { parentT?.kids.Remove(this); parentT = null; }
 
         public Transform parent { get => parentT; set => SetParent(value); }
-        public Transform root => parentT is null ? this : parentT.root;
         public int childCount => kids.Count;
         public Transform GetChild(int index) => kids[index];
-        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
         public void SetAsLastSibling() { if (parentT is null) return; parentT.kids.Remove(this); parentT.kids.Add(this); }
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
@@ -54,7 +51,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => parentT is null ? lp : parentT.TransformPoint(lp);
@@ -65,7 +61,6 @@ namespace UnityEngine
             get => parentT is null ? lr : parentT.rotation * lr;
             set => lr = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT is null ? ls : Vector3.Scale(parentT.lossyScale, ls);
         public Vector3 forward => rotation * new Vector3(0f, 0f, 1f);
 

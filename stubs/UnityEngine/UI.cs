@@ -43,7 +43,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public Vector2 position, pressPosition, delta;
+        public Vector2 position;
         public PointerEventData() { }
         public PointerEventData(EventSystem eventSystem) { }
     }

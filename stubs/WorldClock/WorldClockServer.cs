@@ -4,19 +4,16 @@ using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 public sealed class WorldClockServer : IDisposable
 {
     readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-    int requests;
 
     public Func<DateTime> Now = () => DateTime.Now;
     public int StatusCode = 200;              // a test may set e.g. 500 to make the service fail
     public int Port { get; }
     public string Url => "http://127.0.0.1:" + Port + "/api/json/est/now";
-    public int Requests => Volatile.Read(ref requests);
 
     public WorldClockServer()
     {
@@ -50,7 +47,6 @@ public sealed class WorldClockServer : IDisposable
                     if (n == 0) return;
                     head.Append(Encoding.ASCII.GetString(buf, 0, n));
                 }
-                Interlocked.Increment(ref requests);
                 DateTime now = Now();
                 string body = string.Format(CultureInfo.InvariantCulture,
                     "{{\"currentDateTime\":\"{0:yyyy-MM-ddTHH:mm}-05:00\",\"dayOfTheWeek\":\"{1}\",\"timeZoneName\":\"Eastern Standard Time\",\"ordinalDate\":\"{2}-{3}\",\"serviceResponse\":null}}",
