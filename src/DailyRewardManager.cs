@@ -104,7 +104,7 @@ public class DailyRewardManager : MonoBehaviour
 
     private IEnumerator LoadCurrentTime()
     {
-        var www = UnityWebRequest.Get(TimeUrl);
+        using var www = UnityWebRequest.Get(TimeUrl);
         yield return www.SendWebRequest();
 
         if (www.isNetworkError || www.isHttpError)

@@ -261,9 +261,8 @@ public class GameManager : MonoBehaviour
         {
             SetState(GameState.Fail);
         }
-        
-        // Both checks run in the same frame, so a fail and a win can happen in that one frame.
-        if (level.IsComplete(playerPosition))
+        // A fall wins over the completion check in the same frame: a level ends once.
+        else if (level.IsComplete(playerPosition))
         {
                 
             SetState(GameState.Win);

@@ -277,7 +277,7 @@ public class PopUpDailyReward : MonoBehaviour
 
             for (int i = 0; i < IngameBallPos.childCount; i++)
             {
-                Destroy(IngameBallPos.GetChild(0).gameObject);
+                Destroy(IngameBallPos.GetChild(i).gameObject);
             }
             GameObject g = Instantiate(SkinManager.instance.PlayerSkins[_skinToGive]);
             g.transform.SetParent(IngameBallPos);

@@ -137,6 +137,21 @@ public class FailAndRestartTests : PlayTest
         Assert.Equal("LEVEL 1", TextOf(Game.UI.LevelText));
         Assert.Equal(0, IronSource.Agent.InterstitialsShown);
     }
+
+    [Fact]
+    public void FallingPastTheLastPlatformFailsWithoutWinning()
+    {
+        Launch();
+        Tap();
+        float last = Object.FindObjectsOfType<PlatformBody>().Max(p => p.transform.position.z);
+        Game.CurrentPlayer.Body.transform.position = new Vector3(0, -Game.level.FallMargin - 1, last + 1);
+        Host.Frame();
+
+        Assert.Equal(GameManager.GameState.Fail, Game.CurrentGameState);
+        Assert.True(Game.UI.FailPanel.activeSelf);
+        Assert.False(Game.UI.WinPanel.activeSelf);
+        Assert.Equal(1, Game.save.GetLevel());
+    }
 }
 
 public class ReviveTests : PlayTest

@@ -13,7 +13,7 @@ namespace UnityEngine.Networking
         public override bool isDone { get => webRequest.isDone; internal set { } }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         Task task;
@@ -27,6 +27,9 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri);
+
+        // Unity frees the request's native buffers here; this stand-in holds none.
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
